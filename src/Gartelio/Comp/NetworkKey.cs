@@ -1,50 +1,14 @@
 using System;
-using System.ComponentModel;
 
 namespace Gartelio.Comp
 {
 	/// <summary>
 	/// The Network Key of a Key connection.
 	/// </summary>
-	public class NetworkKey : KeyBase
+	public class NetworkKey : ValueKey
 	{
-		private uint		m_KeyIDEx1 = 0;
-		private KeyValue	m_KeyValue = new KeyValue();
-
 		public NetworkKey() : base(TActiveKeyType.NetworkKey)
 		{
-		}
-
-		/// <summary>
-		/// Specifies the extended Key ID passed to license validation.
-		/// </summary>
-		[Description("Specifies the extended Key ID passed to license validation.")]
-		public uint KeyIDEx1
-		{
-			get
-			{
-				return m_KeyIDEx1;
-			}
-			set
-			{
-				m_KeyIDEx1 = value;
-			}
-		}
-
-		/// <summary>
-		/// The key values read from the Key when the detection is successful.
-		/// </summary>
-		[Description("The key values read from the Key when the detection is successful.")]
-		public KeyValue KeyValue
-		{
-			get
-			{
-				return m_KeyValue;
-			}
-			set
-			{
-				m_KeyValue = value;
-			}
 		}
 	}
 }
