@@ -21,13 +21,13 @@ namespace Gartelio.Comp.Tests
 		[Fact]
 		public void KeyValueRoundTripsAsOneLine()
 		{
-			KeyValue key = (KeyValue)Converter(typeof(KeyValue)).ConvertFromString("\"A,B\", " + TwentyNumbers + ", True");
+			KeyValue key = (KeyValue)Converter(typeof(KeyValue)).ConvertFromString("\"A,\"\"B\", " + TwentyNumbers + ", True");
 
 			string text = Converter(typeof(KeyValue)).ConvertToString(key);
 			KeyValue back = (KeyValue)Converter(typeof(KeyValue)).ConvertFromString(text);
 
-			Assert.Equal("\"A,B\", " + TwentyNumbers + ", True", text);
-			Assert.Equal("A,B", back.KeyValueCode);
+			Assert.Equal("\"A,\"\"B\", " + TwentyNumbers + ", True", text);
+			Assert.Equal("A,\"B", back.KeyValueCode);
 			Assert.Equal(new ushort[] { 1, 3, 5, 7, 9, 11, 13, 15, 17, 19 }, back.IndexedKey);
 			Assert.Equal(new ushort[] { 2, 4, 6, 8, 10, 12, 14, 16, 18, 65535 }, back.IndexedValue);
 			Assert.True(back.Enabled);

@@ -75,8 +75,8 @@ namespace Gartelio.Comp
 
 				// Field order here must match ConvertFrom, e.g. "\"AB\", 1, 2, ..., 10, 20, True"
 				// reads back to the same key. The code is quoted so a comma inside it stays in one
-				// field.
-				return "\"" + key.KeyValueCode + "\", "
+				// field, and a quote inside it is doubled.
+				return "\"" + key.KeyValueCode?.Replace("\"", "\"\"") + "\", "
 					+ key.Key01 + ", "
 					+ key.Value01 + ", "
 					+ key.Key02 + ", "
