@@ -176,10 +176,11 @@ sealed class LocalKeyOptionsConverter : ExpandableObjectConverter
 
                 // uint.Parse rejects negative numbers and values above 4294967295.
                 key.BackgroundInterval = uint.Parse(row.ItemArray[0].ToString());
-                // The cast accepts any int, including values the enum does not name.
-                key.TerminalServiceRestriction = (TTerminalServiceRestriction)int.Parse(row.ItemArray[1].ToString());
+                // Enum.Parse reads the member name that ConvertTo writes, or any int, including
+                // values the enum does not name.
+                key.TerminalServiceRestriction = (TTerminalServiceRestriction)Enum.Parse(typeof(TTerminalServiceRestriction), row.ItemArray[1].ToString());
                 key.EvaluationReminderInterval = int.Parse(row.ItemArray[2].ToString());
-                key.EvaluationReminderIntervalUnit = (TEvaluationReminderIntervalUnit)int.Parse(row.ItemArray[3].ToString());
+                key.EvaluationReminderIntervalUnit = (TEvaluationReminderIntervalUnit)Enum.Parse(typeof(TEvaluationReminderIntervalUnit), row.ItemArray[3].ToString());
 
                 return key;
             }
@@ -246,7 +247,7 @@ sealed class NetworkKeyOptionsConverter : ExpandableObjectConverter
                 NetworkKeyOptions key = new NetworkKeyOptions();
 
                 key.BackgroundInterval = uint.Parse(row.ItemArray[0].ToString());
-                key.TerminalServiceRestriction = (TTerminalServiceRestriction)int.Parse(row.ItemArray[1].ToString());
+                key.TerminalServiceRestriction = (TTerminalServiceRestriction)Enum.Parse(typeof(TTerminalServiceRestriction), row.ItemArray[1].ToString());
                 key.ServerBackgroundInterval = uint.Parse(row.ItemArray[2].ToString());
 
                 return key;
@@ -315,7 +316,7 @@ sealed class MobileKeyConverter : ExpandableObjectConverter
                 key.ModuleID = int.Parse(row.ItemArray[2].ToString());
                 key.InitLicenseKey = row.ItemArray[3].ToString();
                 key.KeyIDEx1 = uint.Parse(row.ItemArray[4].ToString());
-                key.AgentStartup = (TAgentStartup)int.Parse(row.ItemArray[5].ToString());
+                key.AgentStartup = (TAgentStartup)Enum.Parse(typeof(TAgentStartup), row.ItemArray[5].ToString());
 
                 return key;
             }
@@ -388,11 +389,11 @@ sealed class LocalKeyConverter : ExpandableObjectConverter
                 key.KeyID = uint.Parse(row.ItemArray[0].ToString());
                 key.ProgramID = int.Parse(row.ItemArray[1].ToString());
                 key.ModuleID = int.Parse(row.ItemArray[2].ToString());
-                key.KeyLocation = (TKeyLocation)int.Parse(row.ItemArray[3].ToString());
+                key.KeyLocation = (TKeyLocation)Enum.Parse(typeof(TKeyLocation), row.ItemArray[3].ToString());
                 key.InitLicenseKey = row.ItemArray[4].ToString();
                 key.KeyIDEx1 = uint.Parse(row.ItemArray[5].ToString());
-                key.AgentStartup = (TAgentStartup)int.Parse(row.ItemArray[6].ToString());
-                key.RegIDFormat = (TRegIDFormat)int.Parse(row.ItemArray[7].ToString());
+                key.AgentStartup = (TAgentStartup)Enum.Parse(typeof(TAgentStartup), row.ItemArray[6].ToString());
+                key.RegIDFormat = (TRegIDFormat)Enum.Parse(typeof(TRegIDFormat), row.ItemArray[7].ToString());
 
                 return key;
             }
@@ -469,11 +470,11 @@ sealed class NetworkKeyConverter : ExpandableObjectConverter
                 key.KeyID = uint.Parse(row.ItemArray[0].ToString());
                 key.ProgramID = int.Parse(row.ItemArray[1].ToString());
                 key.ModuleID = int.Parse(row.ItemArray[2].ToString());
-                key.KeyLocation = (TKeyLocation)int.Parse(row.ItemArray[3].ToString());
+                key.KeyLocation = (TKeyLocation)Enum.Parse(typeof(TKeyLocation), row.ItemArray[3].ToString());
                 key.InitLicenseKey = row.ItemArray[4].ToString();
                 key.KeyIDEx1 = uint.Parse(row.ItemArray[5].ToString());
-                key.AgentStartup = (TAgentStartup)int.Parse(row.ItemArray[6].ToString());
-                key.RegIDFormat = (TRegIDFormat)int.Parse(row.ItemArray[7].ToString());
+                key.AgentStartup = (TAgentStartup)Enum.Parse(typeof(TAgentStartup), row.ItemArray[6].ToString());
+                key.RegIDFormat = (TRegIDFormat)Enum.Parse(typeof(TRegIDFormat), row.ItemArray[7].ToString());
                 key.ConfigurationFile = row.ItemArray[8].ToString();
                 key.ServerAddress = row.ItemArray[9].ToString();
                 key.ServerHost = row.ItemArray[10].ToString();
@@ -593,7 +594,7 @@ sealed class InstantKeyConverter : ExpandableObjectConverter
                 key.KeyID = uint.Parse(row.ItemArray[0].ToString());
                 key.ProgramID = int.Parse(row.ItemArray[1].ToString());
                 key.ModuleID = int.Parse(row.ItemArray[2].ToString());
-                key.KeyLocation = (TKeyLocation)int.Parse(row.ItemArray[3].ToString());
+                key.KeyLocation = (TKeyLocation)Enum.Parse(typeof(TKeyLocation), row.ItemArray[3].ToString());
                 key.SystemImageFile = row.ItemArray[4].ToString();
 
                 return key;
@@ -811,9 +812,9 @@ sealed class TableReader : IDisposable
     }
 
     /// <summary>
-    /// Loads every record into memory before building the table. With isHeader, the first record
-    /// supplies the column names and is not added as a row. With isHeader and no records,
-    /// lstLstObj[0] throws.
+    /// Loads every record, or with a RowLimit above 0 that many data rows, into memory before
+    /// building the table. With isHeader, the first record supplies the column names and is not
+    /// added as a row. With isHeader and no records, lstLstObj[0] throws.
     /// </summary>
     public DataTable ReadTable(bool isHeader)
     {
@@ -822,6 +823,11 @@ sealed class TableReader : IDisposable
         while ((objs = ReadRecord()) != null)
         {
             lstLstObj.Add(objs);
+            // A RowLimit above 0, as ReadFileLimited sets it, stops after that many data rows.
+            if (RowLimit > 0 && lstLstObj.Count == RowLimit + (isHeader ? 1 : 0))
+            {
+                break;
+            }
         }
 
         #region append dt header
