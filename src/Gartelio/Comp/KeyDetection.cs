@@ -1062,16 +1062,16 @@ namespace Gartelio.Comp
 			{
 				if(m_pevOnSystemChange != null)
 				{
-					TSignatureType	strenum = TSignatureType.HD;
+					TSignatureType	signatureType = TSignatureType.HD;
 					if(m_ErrCode == 262)
 					{
-						strenum = TSignatureType.HD;
+						signatureType = TSignatureType.HD;
 					}
 					else
 					{
-						strenum = TSignatureType.HW;
+						signatureType = TSignatureType.HW;
 					}
-					SystemChangeEventArgs e1 = new SystemChangeEventArgs(activeKeyType, strenum, m_ErrStr);
+					SystemChangeEventArgs e1 = new SystemChangeEventArgs(activeKeyType, signatureType, m_ErrStr);
 					m_pevOnSystemChange(this, e1);
 					if(e1.Terminated)
 					{
@@ -1161,9 +1161,9 @@ namespace Gartelio.Comp
 				{
 					// The whole code, not just its low byte, is cast, so TValidationResultType
 					// members must carry the full value. This event offers no way to terminate.
-					TValidationResultType strenum = (TValidationResultType)errCode;
+					TValidationResultType validationResult = (TValidationResultType)errCode;
 
-					ValidationResultEventArgs e = new ValidationResultEventArgs((TActiveKeyType)keyType, strenum, errCode, errStr);
+					ValidationResultEventArgs e = new ValidationResultEventArgs((TActiveKeyType)keyType, validationResult, errCode, errStr);
 					m_pevOnValidationResult(this, e);
 				}
 			}
