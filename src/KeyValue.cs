@@ -31,8 +31,7 @@ sealed class KeyValueConverter : ExpandableObjectConverter
         {
             try
             {
-                string text = (string)value;
-                TableReader reader = new TableReader(text);
+                TableReader reader = new TableReader((string)value);
                 // Without a header every record becomes a row. Only the first row is read, and
                 // later records are ignored. Empty text yields no rows, so Rows[0] throws and ends
                 // in the ArgumentException below. With a single record the table has exactly as
@@ -168,21 +167,20 @@ sealed class LocalKeyOptionsConverter : ExpandableObjectConverter
         {
             try
             {
-                string text = (string)value;
-                TableReader reader = new TableReader(text);
+                TableReader reader = new TableReader((string)value);
                 DataTable table = reader.ReadTable(false);
                 DataRow row = table.Rows[0];
-                LocalKeyOptions key = new LocalKeyOptions();
+                LocalKeyOptions options = new LocalKeyOptions();
 
                 // uint.Parse rejects negative numbers and values above 4294967295.
-                key.BackgroundInterval = uint.Parse(row.ItemArray[0].ToString());
+                options.BackgroundInterval = uint.Parse(row.ItemArray[0].ToString());
                 // Enum.Parse reads the member name that ConvertTo writes, or any int, including
                 // values the enum does not name.
-                key.TerminalServiceRestriction = (TTerminalServiceRestriction)Enum.Parse(typeof(TTerminalServiceRestriction), row.ItemArray[1].ToString());
-                key.EvaluationReminderInterval = int.Parse(row.ItemArray[2].ToString());
-                key.EvaluationReminderIntervalUnit = (TEvaluationReminderIntervalUnit)Enum.Parse(typeof(TEvaluationReminderIntervalUnit), row.ItemArray[3].ToString());
+                options.TerminalServiceRestriction = (TTerminalServiceRestriction)Enum.Parse(typeof(TTerminalServiceRestriction), row.ItemArray[1].ToString());
+                options.EvaluationReminderInterval = int.Parse(row.ItemArray[2].ToString());
+                options.EvaluationReminderIntervalUnit = (TEvaluationReminderIntervalUnit)Enum.Parse(typeof(TEvaluationReminderIntervalUnit), row.ItemArray[3].ToString());
 
-                return key;
+                return options;
             }
             catch
             {
@@ -199,16 +197,16 @@ sealed class LocalKeyOptionsConverter : ExpandableObjectConverter
     {
         if (destinationType == typeof(string) && value is LocalKeyOptions)
         {
-            LocalKeyOptions key = (LocalKeyOptions)value;
+            LocalKeyOptions options = (LocalKeyOptions)value;
             // 4 values and 3 separators make 7 slots, in ConvertFrom's order.
             object[] parts = new object[7];
-            parts[0] = key.BackgroundInterval;
+            parts[0] = options.BackgroundInterval;
             parts[1] = StringLookup.af(-1753009764);
-            parts[2] = key.TerminalServiceRestriction;
+            parts[2] = options.TerminalServiceRestriction;
             parts[3] = StringLookup.af(-1753009764);
-            parts[4] = key.EvaluationReminderInterval;
+            parts[4] = options.EvaluationReminderInterval;
             parts[5] = StringLookup.af(-1753009764);
-            parts[6] = key.EvaluationReminderIntervalUnit;
+            parts[6] = options.EvaluationReminderIntervalUnit;
             return string.Concat(parts);
         }
         return base.ConvertTo(context, culture, value, destinationType);
@@ -240,17 +238,16 @@ sealed class NetworkKeyOptionsConverter : ExpandableObjectConverter
         {
             try
             {
-                string text = (string)value;
-                TableReader reader = new TableReader(text);
+                TableReader reader = new TableReader((string)value);
                 DataTable table = reader.ReadTable(false);
                 DataRow row = table.Rows[0];
-                NetworkKeyOptions key = new NetworkKeyOptions();
+                NetworkKeyOptions options = new NetworkKeyOptions();
 
-                key.BackgroundInterval = uint.Parse(row.ItemArray[0].ToString());
-                key.TerminalServiceRestriction = (TTerminalServiceRestriction)Enum.Parse(typeof(TTerminalServiceRestriction), row.ItemArray[1].ToString());
-                key.ServerBackgroundInterval = uint.Parse(row.ItemArray[2].ToString());
+                options.BackgroundInterval = uint.Parse(row.ItemArray[0].ToString());
+                options.TerminalServiceRestriction = (TTerminalServiceRestriction)Enum.Parse(typeof(TTerminalServiceRestriction), row.ItemArray[1].ToString());
+                options.ServerBackgroundInterval = uint.Parse(row.ItemArray[2].ToString());
 
-                return key;
+                return options;
             }
             catch
             {
@@ -267,14 +264,14 @@ sealed class NetworkKeyOptionsConverter : ExpandableObjectConverter
     {
         if (destinationType == typeof(string) && value is NetworkKeyOptions)
         {
-            NetworkKeyOptions key = (NetworkKeyOptions)value;
+            NetworkKeyOptions options = (NetworkKeyOptions)value;
             // 3 values and 2 separators make 5 slots.
             object[] parts = new object[5];
-            parts[0] = key.BackgroundInterval;
+            parts[0] = options.BackgroundInterval;
             parts[1] = StringLookup.af(-1753009764);
-            parts[2] = key.TerminalServiceRestriction;
+            parts[2] = options.TerminalServiceRestriction;
             parts[3] = StringLookup.af(-1753009764);
-            parts[4] = key.ServerBackgroundInterval;
+            parts[4] = options.ServerBackgroundInterval;
             return string.Concat(parts);
         }
         return base.ConvertTo(context, culture, value, destinationType);
@@ -305,8 +302,7 @@ sealed class MobileKeyConverter : ExpandableObjectConverter
         {
             try
             {
-                string text = (string)value;
-                TableReader reader = new TableReader(text);
+                TableReader reader = new TableReader((string)value);
                 DataTable table = reader.ReadTable(false);
                 DataRow row = table.Rows[0];
                 MobileKey key = new MobileKey();
@@ -380,8 +376,7 @@ sealed class LocalKeyConverter : ExpandableObjectConverter
         {
             try
             {
-                string text = (string)value;
-                TableReader reader = new TableReader(text);
+                TableReader reader = new TableReader((string)value);
                 DataTable table = reader.ReadTable(false);
                 DataRow row = table.Rows[0];
                 LocalKey key = new LocalKey();
@@ -461,8 +456,7 @@ sealed class NetworkKeyConverter : ExpandableObjectConverter
         {
             try
             {
-                string text = (string)value;
-                TableReader reader = new TableReader(text);
+                TableReader reader = new TableReader((string)value);
                 DataTable table = reader.ReadTable(false);
                 DataRow row = table.Rows[0];
                 NetworkKey key = new NetworkKey();
@@ -585,8 +579,7 @@ sealed class InstantKeyConverter : ExpandableObjectConverter
         {
             try
             {
-                string text = (string)value;
-                TableReader reader = new TableReader(text);
+                TableReader reader = new TableReader((string)value);
                 DataTable table = reader.ReadTable(false);
                 DataRow row = table.Rows[0];
                 InstantKey key = new InstantKey();

@@ -26,8 +26,7 @@ namespace Gartelio.Comp
 			// ends in the ArgumentException below rather than a partial KeyValue.
 			if( value is string ){
 				try{
-					string converted = (string)value;
-					CSVReader reader = new CSVReader(converted);
+					CSVReader reader = new CSVReader((string)value);
 					DataTable table = reader.CreateDataTable(false);
 					// Only the first CSV row is read; the false argument is passed because the
 					// line is taken as data, not as a header.

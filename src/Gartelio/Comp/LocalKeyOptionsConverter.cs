@@ -24,22 +24,21 @@ namespace Gartelio.Comp
 		{
 			if( value is string ){
 				try{
-					string converted = (string)value;
-					CSVReader reader = new CSVReader(converted);
+					CSVReader reader = new CSVReader((string)value);
 					DataTable table = reader.CreateDataTable(false);
 					DataRow row = table.Rows[0];
-					LocalKeyOptions key = new LocalKeyOptions();
+					LocalKeyOptions options = new LocalKeyOptions();
 
-					key.BackgroundInterval = UInt32.Parse(row.ItemArray[0].ToString());
+					options.BackgroundInterval = UInt32.Parse(row.ItemArray[0].ToString());
 					// The enum fields are written and read by member name, so renaming a member
 					// breaks strings already stored.
-					key.TerminalServiceRestriction = (TTerminalServiceRestriction)Enum.Parse(typeof(TTerminalServiceRestriction), row.ItemArray[1].ToString());
+					options.TerminalServiceRestriction = (TTerminalServiceRestriction)Enum.Parse(typeof(TTerminalServiceRestriction), row.ItemArray[1].ToString());
 					// The reminder interval is signed, unlike the unsigned background interval, so
 					// a negative value parses here.
-					key.EvaluationReminderInterval = Int32.Parse(row.ItemArray[2].ToString());
-					key.EvaluationReminderIntervalUnit = (TEvaluationReminderIntervalUnit)Enum.Parse(typeof(TEvaluationReminderIntervalUnit), row.ItemArray[3].ToString());
+					options.EvaluationReminderInterval = Int32.Parse(row.ItemArray[2].ToString());
+					options.EvaluationReminderIntervalUnit = (TEvaluationReminderIntervalUnit)Enum.Parse(typeof(TEvaluationReminderIntervalUnit), row.ItemArray[3].ToString());
 
-					return key;
+					return options;
 				}catch{}
 				
 				// Wrong field count, an unknown enum name or a bad number all end up here.
@@ -51,14 +50,14 @@ namespace Gartelio.Comp
 		public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destType)
 		{
 			if( destType == typeof(string) && value is LocalKeyOptions ){
- 				 LocalKeyOptions key = (LocalKeyOptions)value;
+ 				 LocalKeyOptions options = (LocalKeyOptions)value;
 
 				// Order must match ConvertFrom; nothing is quoted, so no field may contain a
 				// comma.
-				return key.BackgroundInterval + ", "
-				+ key.TerminalServiceRestriction + ", "
-				+ key.EvaluationReminderInterval  + ", "
-				+ key.EvaluationReminderIntervalUnit;	 
+				return options.BackgroundInterval + ", "
+				+ options.TerminalServiceRestriction + ", "
+				+ options.EvaluationReminderInterval  + ", "
+				+ options.EvaluationReminderIntervalUnit;	 
 			}
 			return base.ConvertTo(context, culture, value, destType);
 		}

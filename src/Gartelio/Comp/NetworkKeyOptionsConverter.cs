@@ -24,20 +24,19 @@ namespace Gartelio.Comp
 		{
 			if( value is string ){
 				try{
-					string converted = (string)value;
-					CSVReader reader = new CSVReader(converted);
+					CSVReader reader = new CSVReader((string)value);
 					DataTable table = reader.CreateDataTable(false);
 					DataRow row = table.Rows[0];
-					NetworkKeyOptions key = new NetworkKeyOptions();
+					NetworkKeyOptions options = new NetworkKeyOptions();
 
 					// Both intervals are UInt32, so a negative or non-numeric value fails and is
 					// reported by the ArgumentException below.
-					key.BackgroundInterval = UInt32.Parse(row.ItemArray[0].ToString());
+					options.BackgroundInterval = UInt32.Parse(row.ItemArray[0].ToString());
 					// The restriction is read by enum member name, matching what ConvertTo writes.
-					key.TerminalServiceRestriction = (TTerminalServiceRestriction)Enum.Parse(typeof(TTerminalServiceRestriction), row.ItemArray[1].ToString());
-					key.ServerBackgroundInterval = UInt32.Parse(row.ItemArray[2].ToString());
+					options.TerminalServiceRestriction = (TTerminalServiceRestriction)Enum.Parse(typeof(TTerminalServiceRestriction), row.ItemArray[1].ToString());
+					options.ServerBackgroundInterval = UInt32.Parse(row.ItemArray[2].ToString());
 
-					return key;
+					return options;
 				}catch{}
 				
 				throw new ArgumentException("Can not convert '" + (string)value + "' to type NetworkKeyOptions");
@@ -48,12 +47,12 @@ namespace Gartelio.Comp
 		public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destType)
 		{
 			if( destType == typeof(string) && value is NetworkKeyOptions ){
- 				 NetworkKeyOptions key = (NetworkKeyOptions)value;
+ 				 NetworkKeyOptions options = (NetworkKeyOptions)value;
 
 				// Same order as ConvertFrom reads: client interval, restriction, server interval.
-				return key.BackgroundInterval + ", "
-				+ key.TerminalServiceRestriction + ", "
-				+ key.ServerBackgroundInterval;	 
+				return options.BackgroundInterval + ", "
+				+ options.TerminalServiceRestriction + ", "
+				+ options.ServerBackgroundInterval;	 
 			}
 			return base.ConvertTo(context, culture, value, destType);
 		}
