@@ -704,7 +704,7 @@ sealed class TableReader : IDisposable
         // of input returns null.
         while (recOrg != string.Empty)
         {
-            objs.Add(ReaderDataCellSQL());
+            objs.Add(ReadDataCell());
         }
 
         return objs;
@@ -716,7 +716,7 @@ sealed class TableReader : IDisposable
     /// loop ends. Every returned cell is a string, which is why ReadTable's columns all end up
     /// typed as string and the converters call ToString before parsing.
     /// </summary>
-    private object ReaderDataCellSQL()
+    private object ReadDataCell()
     {
         if (recOrg == null)
         {
